@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour.
+/// </summary>
+public class AndroidOpenFeintScript : MonoBehaviour
+{
+	// Use this for initialization
+	void Start ()
+	{
+	}
+}
