@@ -8,6 +8,7 @@ public class LaunchableScript : MonoBehaviour {
 		ELT_TNT,
 		ELT_Sniper,
 		ELT_Bomb,
+		NIL,
 	}
 	
 	public LAUNCHABLE_TYPE m_LaunchableType = LAUNCHABLE_TYPE.ELT_Fireball;

@@ -93,7 +93,7 @@ public class TutorialScript : MonoBehaviour
 		if( m_AttachToLaunchable )
 		{
 			// Attaches only to non-NIL launchables. Otherwise the hint neither moves nor shows.
-			if( launchable.GetComponent<LaunchableScript>().m_LaunchableType != LaunchableScript.GenUnitType.NIL )
+			if( launchable.GetComponent<LaunchableScript>().m_LaunchableType != LaunchableScript.LAUNCHABLE_TYPE.NIL )
 			{
 				transform.parent = launchable.transform;
 				if( m_ShowOnLaunch )

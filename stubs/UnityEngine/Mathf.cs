@@ -1,0 +1,28 @@
+// Stand-in for Unity 4's UnityEngine.Mathf (the engine can't be had here): the members the scripts use.
+using System;
+
+namespace UnityEngine
+{
+	public static class Mathf
+	{
+		public const float PI = (float)Math.PI;
+		public const float Deg2Rad = PI / 180f;
+		public const float Rad2Deg = 180f / PI;
+
+		public static float Max(float a, float b) { return a > b ? a : b; }
+		public static int Max(int a, int b) { return a > b ? a : b; }
+		public static float Min(float a, float b) { return a < b ? a : b; }
+		public static int Min(int a, int b) { return a < b ? a : b; }
+		public static float Abs(float f) { return Math.Abs(f); }
+		public static float Sin(float f) { return (float)Math.Sin(f); }
+		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+		public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
+		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
+		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+
+		public static float MoveTowards(float current, float target, float maxDelta)
+		{
+			return Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
+		}
+	}
+}

@@ -1,0 +1,5 @@
+// Stand-in for Unity 4's UnityEngine.MeshRenderer (the engine can't be had here).
+namespace UnityEngine
+{
+	public class MeshRenderer : Renderer { }
+}

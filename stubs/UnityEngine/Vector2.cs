@@ -1,0 +1,16 @@
+// Stand-in for Unity 4's UnityEngine.Vector2 (the engine can't be had here): the members the scripts use.
+namespace UnityEngine
+{
+	public struct Vector2
+	{
+		public float x, y;
+
+		public Vector2(float x, float y) { this.x = x; this.y = y; }
+
+		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
+		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
+
+		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y); }
+	}
+}
