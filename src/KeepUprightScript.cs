@@ -12,7 +12,7 @@ public class KeepUprightScript : MonoBehaviour {
 		Vector3 push = Vector3.up*m_UprightForce;
 		// Tilted, the opposite forces above and below the pivot form a torque that rights the
 		// body.
-		rigidbody.AddForceAtPosition(transform.TransformPoint(Vector3.up), push);
-		rigidbody.AddForceAtPosition(transform.TransformPoint(-Vector3.up), -push);
+		rigidbody.AddForceAtPosition(push, transform.TransformPoint(Vector3.up));
+		rigidbody.AddForceAtPosition(-push, transform.TransformPoint(-Vector3.up));
 	}
 }

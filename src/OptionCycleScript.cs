@@ -24,12 +24,12 @@ public class OptionCycleScript : MonoBehaviour
 	void Start ()
 	{
 		gameObject.AddComponent(typeof(ButtonClickScript));
-		m_CurrentOption = PlayerPrefs.GetString( m_PlayerPref );
+		m_CurrentOption = PlayerPrefs.GetString( m_PlayerPref, m_OptionsList[0] );
 	}
 	
 	void OnButtonClick()
 	{
-		// An unset pref or a value missing from the list leaves it unchanged.
+		// An unset pref reads as the first entry; a value missing from the list leaves it unchanged.
 		if( m_OptionsList.Length <= 0 || m_CurrentOption == string.Empty )
 			return;
 		for( int i=0; i<m_OptionsList.Length; ++i )

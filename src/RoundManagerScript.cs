@@ -11,6 +11,7 @@ public class RoundManagerScript : MonoBehaviour
     private bool m_RoundOver;
     private bool m_RoundSuccess;
     public float m_RoundOverTime = 2.5f;
+    public Transform m_RoundSummaryPrefab;
     private bool m_RoundTimeStarted;
     private float m_RoundStartTime;
     private bool m_TimeRound;
@@ -172,6 +173,17 @@ public class RoundManagerScript : MonoBehaviour
             if (m_RoundOverTime <= 0)
             {
                 Messenger<bool>.Broadcast("roundend", m_RoundSuccess);
+                // The result, the last level and its completion flag, read by the summary and the level buttons.
+                PlayerPrefs.SetInt("BTC_Pref_RoundResult", m_RoundSuccess ? 1 : 0);
+                PlayerPrefs.SetString("BTC_Pref_LastLevel", Application.loadedLevelName);
+                if (m_RoundSuccess)
+                {
+                    PlayerPrefs.SetInt(Application.loadedLevelName, 1);
+                }
+                if (m_RoundSummaryPrefab)
+                {
+                    Instantiate(m_RoundSummaryPrefab);
+                }
                 // Stops all later updates, so "roundend" fires only once.
                 m_RoundActive = false;
              }
