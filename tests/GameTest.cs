@@ -14,6 +14,21 @@ public abstract class GameTest : IDisposable
 	readonly TextWriter m_Console = Console.Out;
 	protected readonly StringWriter Said = new StringWriter();
 
+	// How many times each event given to Listen was broadcast.
+	protected readonly System.Collections.Generic.Dictionary<string, int> Heard = new System.Collections.Generic.Dictionary<string, int>();
+
+	protected void Listen(params string[] events)
+	{
+		foreach (string e in events)
+		{
+			string name = e;
+			Heard[name] = 0;
+			Messenger.AddListener(name, () => Heard[name]++);
+		}
+	}
+
+	protected int Count(string said) { return Said.ToString().Split(said).Length - 1; }
+
 	protected GameTest()
 	{
 		Host.Reset();
