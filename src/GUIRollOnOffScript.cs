@@ -103,7 +103,7 @@ public class GUIRollOnOffScript : MonoBehaviour
 		pos.z = m_DefaultPosition.z;
 		transform.position = pos;
 		
-		if(m_RollingOn && m_LevelButton && Vector3.Distance(transform.position, pos)<0.1f)
+		if(m_RollingOn && m_LevelButton && Vector3.Distance(transform.position, m_DestPosition)<0.1f)
 		{
 			m_LevelButton.SetCanClick(true);
 		}

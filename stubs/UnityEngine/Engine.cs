@@ -172,7 +172,8 @@ namespace UnityEngine
 
 		static bool IsSerializableClass(Type t)
 		{
-			return t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly;
+			return t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+				&& t.Assembly != typeof(object).Assembly;
 		}
 
 		// Instantiate: a deep copy of the object's hierarchy; references into it point at the copies.
