@@ -123,6 +123,28 @@ public class LaunchTests : GameTest
 		Hit(ball, ground, -Vector3.up, Vector3.up);
 		Frames(1);
 		Assert.False(ball);
+		GameObject gate = Make("Gate", typeof(Collider), typeof(HingeJoint), typeof(BreakableScript));
+		ball = Shoot(Vector3.zero);
+		Hit(ball, gate, Vector3.right, -Vector3.right);
+		Frames(1);
+		Assert.False(ball);
+	}
+
+	[Fact]
+	public void CreatureLeavingTheScreenSaysSoUntilTheRoundEnds()
+	{
+		Listen("zilla show", "zilla hide");
+		m_Launcher.gameObject.AddComponent<MeshRenderer>();
+		Frames(1);
+		Camera.main.transform.position = new Vector3(30f, 0f, -20f);
+		Frames(1);
+		Camera.main.transform.position = new Vector3(0f, 0f, -20f);
+		Frames(1);
+		Messenger<bool>.Broadcast("roundend", true);
+		Camera.main.transform.position = new Vector3(30f, 0f, -20f);
+		Frames(1);
+		Assert.Equal(1, Heard["zilla hide"]);
+		Assert.Equal(1, Heard["zilla show"]);
 	}
 
 	[Fact]
