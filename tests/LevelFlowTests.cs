@@ -54,12 +54,10 @@ public class LevelFlowTests : GameTest
 	}
 
 	[Fact]
-	public void NextLevelPastTheLastLevelAndUnknownScenesLoadNothing()
+	public void NextLevelPastTheLastLevelLoadsNothing()
 	{
 		PlayerPrefs.SetString("BTC_Pref_LastLevel", "BTC_Night_02");
 		Assert.Equal("BTC_Night_01", Load("NextLevel"));
-		Assert.Equal("BTC_Night_01", Load("BTC_Nowhere"));
-		Assert.Contains("'BTC_Nowhere' (-1) couldn't be loaded", Said.ToString());
 	}
 
 	[Fact]

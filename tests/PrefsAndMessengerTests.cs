@@ -1,20 +1,10 @@
 using UnityEngine;
 using Xunit;
 
-// The game's own Messenger, EncryptedPlayerPrefs and CachedPlayerPrefs, through the scripts that use them.
+// The game's own EncryptedPlayerPrefs and CachedPlayerPrefs, through the scripts that use them (Messenger's
+// "score" reaching ScoreScript is in ScoreTests).
 public class PrefsAndMessengerTests : GameTest
 {
-	[Fact]
-	public void ScoreBroadcastReachesTheScoreText()
-	{
-		GameObject score = null;
-		Scene("BTC_Night_01", () => score = Make("Score", typeof(GUIText), typeof(ScoreScript)));
-		Frames(1);
-		Messenger<int>.Broadcast("score", 300);
-		Frames(1);
-		Assert.Equal("Damage: 300", score.guiText.text);
-	}
-
 	[Fact]
 	public void BestScoreIsSavedAndPaidInBucks()
 	{

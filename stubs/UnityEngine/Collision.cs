@@ -16,6 +16,5 @@ namespace UnityEngine
 		public ContactPoint[] contacts { get; private set; }
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.rigidbody; } }
 	}
 }

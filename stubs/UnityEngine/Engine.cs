@@ -91,7 +91,7 @@ namespace UnityEngine
 				Console.WriteLine("SendMessage " + name + " has no receiver!");
 		}
 
-		static void SendToAll(string name, object arg, bool hasArg)
+		internal static void SendToAll(string name, object arg, bool hasArg)
 		{
 			foreach (GameObject go in SceneObjects())
 				foreach (MonoBehaviour mb in Scripts(go))
@@ -377,7 +377,5 @@ namespace UnityEngine
 			AwakenAll();
 			if (sendLoaded) SendToAll("OnLevelWasLoaded", s_SceneOrder.IndexOf(name), true);
 		}
-
-		internal static void SendApplication(string name, object arg, bool hasArg) { SendToAll(name, arg, hasArg); }
 	}
 }

@@ -28,7 +28,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_Transform; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return m_Tag; } set { m_Tag = value; } }
-		public bool activeSelf { get { return m_ActiveSelf; } }
 		public bool activeInHierarchy { get { return m_ActiveSelf && (!m_Transform.parent || m_Transform.parent.gameObject.activeInHierarchy); } }
 
 		// In the scene: not destroyed and not part of a prefab kept by the host.

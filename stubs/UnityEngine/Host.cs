@@ -73,7 +73,7 @@ namespace UnityEngine
 			Engine.Send(b.gameObject, "OnCollision" + phase, new Collision(a, -relativeVelocity, point, -normal), true, SendMessageOptions.DontRequireReceiver);
 		}
 
-		public static void PauseApp(bool paused) { Engine.SendApplication("OnApplicationPause", paused, true); }
-		public static void QuitApp() { Engine.SendApplication("OnApplicationQuit", null, false); }
+		public static void PauseApp(bool paused) { Engine.SendToAll("OnApplicationPause", paused, true); }
+		public static void QuitApp() { Engine.SendToAll("OnApplicationQuit", null, false); }
 	}
 }

@@ -55,7 +55,6 @@ namespace UnityEngine
 				hitInfo.point = origin + direction * near;
 				hitInfo.normal = normal;
 				hitInfo.distance = near;
-				hitInfo.collider = c;
 			}
 			return hit;
 		}

@@ -5,6 +5,5 @@ namespace UnityEngine
 	{
 		public Vector3 point, normal;
 		public float distance;
-		public Collider collider;
 	}
 }
