@@ -7,6 +7,7 @@ using UnityEngine;
 static class Program
 {
 	static string s_Scene = string.Empty;
+	static GameObject s_Launched;
 
 	static void Main()
 	{
@@ -19,6 +20,7 @@ static class Program
 		SoundPrefab("ZillaBurnyBreatheSoundPrefab");
 		SoundPrefab("ZillaBurnyFireballLaunchSoundPrefab");
 
+		Messenger<GameObject>.AddListener("launcher launch", launched => s_Launched = launched);
 		Messenger<int>.AddListener("score", score => Console.WriteLine("  score pop-up +" + score));
 		Messenger<bool>.AddListener("roundend", success => Console.WriteLine("  round result: " + (success ? "success" : "failure")));
 		Messenger<int>.AddListener("updatehighscore", total => Console.WriteLine("  summary total: " + total));
@@ -66,25 +68,21 @@ static class Program
 		}
 	}
 
-	// What the game's input code does: load a launchable, pull it toward the pointer, launch it; then the
-	// contact with the target at the launch speed, as the physics engine would report it.
+	// The player's finger: down on the launchable the creature holds, dragged to a world point for a second,
+	// then lifted; then the contact with the target at the launch speed, as the physics engine would report it.
 	static void Shoot(GameObject target, Vector3 pointer)
 	{
-		LauncherScript launcher = GameObject.FindWithTag("BabyZilla").GetComponent<LauncherScript>();
-		LaunchableScript fireball;
-		launcher.LoadLaunchable(out fireball);
-		Messenger<GameObject>.Broadcast("launchable pull", fireball.gameObject);
+		Host.SetMouse(Camera.main.WorldToScreenPoint(GameObject.FindWithTag("BabyZilla").transform.position + Vector3.right));
+		Host.SetButton("Fire1", true);
+		Host.RunFrames(1);
 		Host.SetMouse(Camera.main.WorldToScreenPoint(pointer));
-		for (int i = 0; i < 60; i++)
-		{
-			fireball.UpdateLaunchParameters();
-			Host.RunFrames(1);
-		}
-		fireball.Launch();
-		Vector3 velocity = fireball.rigidbody.velocity;
+		Host.RunFrames(60);
+		Host.SetButton("Fire1", false);
+		Host.RunFrames(1);
+		Vector3 velocity = s_Launched.rigidbody.velocity;
 		Console.WriteLine("  launch at " + target.name + ", speed " + velocity.magnitude.ToString("0.0"));
 		Host.RunFrames(1);
-		Host.Contact(fireball.collider, target.collider, velocity, target.transform.position, -velocity.normalized);
+		Host.Contact(s_Launched.collider, target.collider, velocity, target.transform.position, -velocity.normalized);
 	}
 
 	static void MainMenu()
@@ -119,7 +117,7 @@ static class Program
 	static void Level()
 	{
 		MainCamera();
-		GameObject zilla = Make("BabyZilla", "BabyZilla", new Vector3(-8f, 0f, 0f), typeof(LauncherScript), typeof(BabyZillaScript));
+		GameObject zilla = Make("BabyZilla", "BabyZilla", new Vector3(-8f, 0f, 0f), typeof(LauncherScript), typeof(BabyZillaScript), typeof(LauncherInputScript));
 		LauncherScript launcher = zilla.GetComponent<LauncherScript>();
 		launcher.m_LaunchableOffset = new Vector3(1f, 0f, 0f);
 		launcher.m_SpawnLaunchable = Host.MakePrefab("Fireball").transform;

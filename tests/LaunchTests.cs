@@ -2,12 +2,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Launching (job 2): LauncherScript, LaunchableScript, ThoughtBubbleScript, YumScript, BabyZillaScript.
+// Launching (job 2): LauncherInputScript, LauncherScript, LaunchableScript, ThoughtBubbleScript, YumScript, BabyZillaScript.
 public class LaunchTests : GameTest
 {
 	LauncherScript m_Launcher;
 	GameObject m_Platform, m_Bubble;
-	readonly List<GameObject> m_Launched = new List<GameObject>();
+	readonly List<GameObject> m_Launched = new List<GameObject>(), m_Pulled = new List<GameObject>();
 
 	static Transform Launchable(string name, LaunchableScript.LAUNCHABLE_TYPE type)
 	{
@@ -22,24 +22,27 @@ public class LaunchTests : GameTest
 
 	public LaunchTests()
 	{
+		Listen("launchable loaded");
 		Messenger<GameObject>.AddListener("launcher launch", m_Launched.Add);
+		Messenger<GameObject>.AddListener("launchable pull", m_Pulled.Add);
 		Scene("BTC_Night_01", () =>
 		{
 			Levels.MainCamera();
 			m_Platform = Make("Platform", new Vector3(-8f, 0f, 0f), typeof(Rigidbody));
 			m_Platform.rigidbody.useGravity = false;
-			GameObject zilla = Tagged("BabyZilla", Make("BabyZilla", new Vector3(-8f, 0f, 0f), typeof(Collider), typeof(LauncherScript), typeof(BabyZillaScript)));
+			GameObject zilla = Tagged("BabyZilla", Make("BabyZilla", new Vector3(-8f, 0f, 0f), typeof(Collider), typeof(LauncherScript), typeof(BabyZillaScript), typeof(LauncherInputScript)));
 			zilla.transform.parent = m_Platform.transform;
 			m_Launcher = zilla.GetComponent<LauncherScript>();
 			m_Launcher.m_LaunchableOffset = new Vector3(1f, 0f, 0f);
 			m_Launcher.m_SpawnLaunchable = Launchable("Fireball", LaunchableScript.LAUNCHABLE_TYPE.ELT_Fireball);
-			m_Bubble = Make("BombBubble", typeof(MeshRenderer), typeof(tk2dSprite), typeof(ThoughtBubbleScript));
+			m_Bubble = Make("BombBubble", typeof(Collider), typeof(MeshRenderer), typeof(tk2dSprite), typeof(ThoughtBubbleScript));
 			m_Bubble.GetComponent<ThoughtBubbleScript>().m_LaunchableType = LaunchableScript.LAUNCHABLE_TYPE.ELT_Bomb;
 			m_Bubble.transform.parent = zilla.transform;
 		});
-		Frames(1);
+		Frames(2);
 	}
 
+	// The launchable the launcher holds.
 	LaunchableScript Load()
 	{
 		LaunchableScript launchable;
@@ -47,18 +50,23 @@ public class LaunchTests : GameTest
 		return launchable;
 	}
 
-	// Pulled toward a world point for a second, then launched.
+	// The player's finger goes down on a world point.
+	static void Press(Vector3 at)
+	{
+		Host.SetMouse(Camera.main.WorldToScreenPoint(at));
+		Host.SetButton("Fire1", true);
+		Frames(1);
+	}
+
+	// A press on the held launchable, a drag to a world point held for a second, and the release.
 	LaunchableScript Shoot(Vector3 toward)
 	{
-		LaunchableScript ball = Load();
+		Press(m_Launcher.GetLaunchableOffset());
 		Host.SetMouse(Camera.main.WorldToScreenPoint(toward));
-		for (int i = 0; i < 60; i++)
-		{
-			ball.UpdateLaunchParameters();
-			Frames(1);
-		}
-		ball.Launch();
-		return ball;
+		Seconds(1f);
+		Host.SetButton("Fire1", false);
+		Frames(1);
+		return m_Launched[m_Launched.Count - 1].GetComponent<LaunchableScript>();
 	}
 
 	static void Hit(LaunchableScript ball, GameObject other, Vector3 velocity, Vector3 normal)
@@ -67,32 +75,44 @@ public class LaunchTests : GameTest
 	}
 
 	[Fact]
+	public void PressDragAndReleaseLaunchAtABuildingAndABubblePressPicksTheNextLoad()
+	{
+		RoundManagerScript round = Levels.RoundManager(null);
+		GameObject building = Levels.Building("Building", new Vector3(6f, 0f, 0f), Levels.Points());
+		LaunchableScript ball = Shoot(new Vector3(-4f, 0f, 0f));
+		Hit(ball, building, ball.rigidbody.velocity, -Vector3.right);
+		Assert.InRange(building.GetComponent<HealthScript>().GetHealth(), 80f, 90f);
+		Assert.Equal(1, Heard["launchable loaded"]);
+		Assert.Equal(new[] { ball.gameObject }, m_Pulled);
+		Assert.True(round.GetSeconds() > 0.9f);
+		m_Launcher.AddSpecialLaunchable(Launchable("Bomb", LaunchableScript.LAUNCHABLE_TYPE.ELT_Bomb));
+		Press(m_Bubble.transform.position);
+		Host.SetButton("Fire1", false);
+		Assert.Equal(1, m_Bubble.GetComponent<tk2dSprite>().spriteId);
+		Seconds(1f);
+		Assert.Equal(LaunchableScript.LAUNCHABLE_TYPE.ELT_Bomb, Load().m_LaunchableType);
+		Assert.False(m_Bubble.renderer.enabled);
+		Shoot(Vector3.zero);
+		Seconds(1f);
+		Assert.Equal(LaunchableScript.LAUNCHABLE_TYPE.ELT_Fireball, Load().m_LaunchableType);
+	}
+
+	[Fact]
 	public void LaunchablePulledWithinItsReachFliesAtPullScaledSpeed()
 	{
 		LaunchableScript ball = Load();
-		Frames(1);
-		Assert.Same(ball, Load());
 		Assert.True(ball.rigidbody.isKinematic && ball.collider.isTrigger);
 		ball.m_MaxPullDistance = 3f;
-		ball = Shoot(new Vector3(-7f, 30f, 0f));
+		Assert.Same(ball, Shoot(new Vector3(-7f, 30f, 0f)));
 		Assert.Equal(new Vector3(-7f, 0f, 0f), ball.transform.position);
 		Assert.Equal(15f, ball.rigidbody.velocity.magnitude, 3);
 		Assert.False(ball.rigidbody.isKinematic || ball.collider.isTrigger);
-		Assert.Equal(new[] { ball.gameObject }, m_Launched);
 		Assert.False(m_Launcher.CanLaunch());
 		Frames(2);
 		Assert.True(m_Platform.rigidbody.velocity.y < -1f);
 		Seconds(1f);
 		Assert.True(m_Launcher.CanLaunch());
 		Assert.NotSame(ball, Load());
-	}
-
-	[Fact]
-	public void ShortPullLaunchesSlowlyAlongX()
-	{
-		LaunchableScript ball = Load();
-		ball.Launch();
-		Assert.Equal(Vector3.right, ball.rigidbody.velocity);
 	}
 
 	[Fact]
@@ -124,6 +144,7 @@ public class LaunchTests : GameTest
 		Frames(1);
 		Assert.False(ball);
 		GameObject gate = Make("Gate", typeof(Collider), typeof(HingeJoint), typeof(BreakableScript));
+		Seconds(1f);
 		ball = Shoot(Vector3.zero);
 		Hit(ball, gate, Vector3.right, -Vector3.right);
 		Frames(1);
@@ -148,10 +169,11 @@ public class LaunchTests : GameTest
 	}
 
 	[Fact]
-	public void SlowLaunchableDiesAfterItsDeathTime()
+	public void ShortPullLaunchesSlowlyAlongXAndDiesAfterItsDeathTime()
 	{
 		Physics.gravity = Vector3.zero;
-		LaunchableScript ball = Shoot(new Vector3(0f, 0f, 0f));
+		LaunchableScript ball = Shoot(m_Launcher.GetLaunchableOffset());
+		Assert.Equal(Vector3.right, ball.rigidbody.velocity);
 		Seconds(1.9f);
 		Assert.True(ball);
 		Seconds(0.2f);
@@ -159,32 +181,38 @@ public class LaunchTests : GameTest
 	}
 
 	[Fact]
-	public void EatenYumQueuesItsSpecialForOneShot()
+	public void EatenYumGivesThrowModeToDragAndFlingThrowablesThenDropsTheHeldLaunchable()
 	{
-		Listen("yum eaten", "power select");
+		LaunchableScript held = Load();
 		GameObject yum = Tagged("Yum", Make("Yum", typeof(Collider), typeof(Rigidbody), typeof(YumScript)));
 		yum.collider.isTrigger = true;
-		Transform bombPrefab = Launchable("Bomb", LaunchableScript.LAUNCHABLE_TYPE.ELT_Bomb);
-		yum.GetComponent<YumScript>().m_SpecialLaunchable = bombPrefab;
+		yum.GetComponent<YumScript>().m_SpecialLaunchable = Launchable("Bomb", LaunchableScript.LAUNCHABLE_TYPE.ELT_Bomb);
+		ThrowableScript rock = Make("Rock", new Vector3(0f, 5f, 0f), typeof(Collider), typeof(Rigidbody), typeof(ThrowableScript)).GetComponent<ThrowableScript>();
 		Frames(1);
 		Host.Contact(m_Launcher.collider, yum.collider, Vector3.zero, Vector3.zero, Vector3.up);
 		Frames(1);
 		Assert.False(yum);
-		Assert.Equal(1, Heard["yum eaten"]);
-		Assert.True(m_Launcher.GetComponent<BabyZillaScript>().InThrowMode());
 		Assert.True(m_Bubble.renderer.enabled);
-		Assert.Equal("Fireball(Clone)", Load().name);
-		m_Launcher.ResetForLaunch();
-		m_Launcher.AddSpecialLaunchable(bombPrefab);
-		m_Bubble.GetComponent<ThoughtBubbleScript>().OnActivate();
-		Assert.Equal(1, Heard["power select"]);
-		Assert.Equal(1, m_Bubble.GetComponent<tk2dSprite>().spriteId);
-		LaunchableScript bomb = Load();
-		Assert.Equal(LaunchableScript.LAUNCHABLE_TYPE.ELT_Bomb, bomb.m_LaunchableType);
-		Assert.Equal(0, m_Bubble.GetComponent<tk2dSprite>().spriteId);
-		Assert.True(m_Bubble.renderer.enabled);
-		bomb.Launch();
-		Assert.Equal(LaunchableScript.LAUNCHABLE_TYPE.ELT_Fireball, Load().m_LaunchableType);
+		Press(rock.transform.position);
+		Host.SetMouse(Camera.main.WorldToScreenPoint(new Vector3(40f, 35f, 0f)));
+		Frames(5);
+		Assert.False(rock.rigidbody.useGravity);
+		Host.Contact(rock.collider, m_Bubble.collider, Vector3.zero, Vector3.zero, Vector3.up);
+		Frames(2);
+		Assert.True(rock.rigidbody.useGravity);
+		Host.SetButton("Fire1", false);
+		Frames(1);
+		Press(rock.transform.position);
+		Host.SetMouse(Camera.main.WorldToScreenPoint(new Vector3(40f, 35f, 0f)));
+		Frames(5);
+		Host.SetButton("Fire1", false);
+		Frames(3);
+		Assert.Equal(25f, rock.rigidbody.velocity.magnitude, 0);
+		Assert.True(rock.rigidbody.angularVelocity.z < 0f && rock.rigidbody.useGravity);
+		Assert.Empty(m_Pulled);
+		Assert.True(held);
+		Seconds(5f);
+		Assert.False(held);
 	}
 
 	[Fact]

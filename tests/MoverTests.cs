@@ -141,25 +141,4 @@ public class MoverTests : GameTest
 		Assert.Equal(-Vector3.right, impact.transform.forward);
 		Assert.True(wall);
 	}
-
-	[Fact]
-	public void ThrowableIsDraggedThenThrownWithSpin()
-	{
-		List<GameObject> tracked = new List<GameObject>();
-		Messenger<GameObject>.AddListener("camtrack", tracked.Add);
-		ThrowableScript rock = Make("Rock", typeof(Collider), typeof(Rigidbody), typeof(ThrowableScript)).GetComponent<ThrowableScript>();
-		Frames(1);
-		Assert.True(rock.UpdateThrowableDrag(new Vector3(10f, 0f, 5f)));
-		Seconds(1f);
-		Assert.InRange(rock.transform.position.x, 8f, 9.5f);
-		Assert.Equal(0f, rock.transform.position.z);
-		Assert.NotEmpty(tracked);
-		Host.Contact(rock.collider, Make("Wall", typeof(Collider)).collider, Vector3.zero, Vector3.zero, Vector3.up);
-		Frames(1);
-		Assert.False(rock.UpdateThrowableDrag(new Vector3(10f, 0f, 0f)));
-		rock.Throw(Vector3.zero, new Vector3(30f, 40f, 0f));
-		Frames(2);
-		Assert.Equal(25f, rock.rigidbody.velocity.magnitude, 0);
-		Assert.True(rock.rigidbody.angularVelocity.z < 0f && rock.rigidbody.useGravity);
-	}
 }

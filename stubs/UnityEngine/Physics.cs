@@ -55,6 +55,7 @@ namespace UnityEngine
 				hitInfo.point = origin + direction * near;
 				hitInfo.normal = normal;
 				hitInfo.distance = near;
+				hitInfo.collider = c;
 			}
 			return hit;
 		}

@@ -5,5 +5,6 @@ namespace UnityEngine
 	{
 		public Vector3 point, normal;
 		public float distance;
+		public Collider collider;
 	}
 }
