@@ -21,6 +21,8 @@ static class Program
 		SoundPrefab("ZillaBurnyFireballLaunchSoundPrefab");
 
 		Messenger<GameObject>.AddListener("launcher launch", launched => s_Launched = launched);
+		Messenger.AddListener("zilla hide", () => Console.WriteLine("  zilla hide"));
+		Messenger.AddListener("zilla show", () => Console.WriteLine("  zilla show"));
 		Messenger<int>.AddListener("score", score => Console.WriteLine("  score pop-up +" + score));
 		Messenger<bool>.AddListener("roundend", success => Console.WriteLine("  round result: " + (success ? "success" : "failure")));
 		Messenger<int>.AddListener("updatehighscore", total => Console.WriteLine("  summary total: " + total));
@@ -29,17 +31,14 @@ static class Program
 		Console.WriteLine("scene " + (s_Scene = Application.loadedLevelName));
 		Run(0.5f);
 		Console.WriteLine("tap the level button");
-		Vector3 button = GameObject.Find("Night 1").transform.position;
-		Vector2 centre = new Vector2(button.x * Screen.width, button.y * Screen.height);
-		Host.SetTouches(new Touch { position = centre, phase = TouchPhase.Began });
-		Run(0.1f);
-		Host.SetTouches(new Touch { position = centre, phase = TouchPhase.Ended });
-		Run(0.1f);
-		Host.SetTouches();
+		Tap("Night 1");
 		Run(1f);
 
 		Shoot(GameObject.FindWithTag("Building"), new Vector3(-4f, 0f, 0f));
-		Run(1.5f);
+		Run(3f);
+		Console.WriteLine("tap back to the creature");
+		Tap("Back");
+		Run(3f);
 		Shoot(GameObject.FindWithTag("Enemy"), new Vector3(-4f, 1.5f, 0f));
 		Run(10f);
 
@@ -85,6 +84,18 @@ static class Program
 		Host.Contact(s_Launched.collider, target.collider, velocity, target.transform.position, -velocity.normalized);
 	}
 
+	// A finger's tap on a GUI button.
+	static void Tap(string button)
+	{
+		Vector3 position = GameObject.Find(button).transform.position;
+		Vector2 centre = new Vector2(position.x * Screen.width, position.y * Screen.height);
+		Host.SetTouches(new Touch { position = centre, phase = TouchPhase.Began });
+		Run(0.1f);
+		Host.SetTouches(new Touch { position = centre, phase = TouchPhase.Ended });
+		Run(0.1f);
+		Host.SetTouches();
+	}
+
 	static void MainMenu()
 	{
 		GameObject manager = Manager("LoadManager", typeof(LoadManagerScript));
@@ -116,13 +127,14 @@ static class Program
 
 	static void Level()
 	{
-		MainCamera();
-		GameObject zilla = Make("BabyZilla", "BabyZilla", new Vector3(-8f, 0f, 0f), typeof(LauncherScript), typeof(BabyZillaScript), typeof(LauncherInputScript));
+		MainCamera().AddComponent<CamControlScript>();
+		Gui("Back", 0.1f, 0.1f, true).AddComponent<BackToZillaScript>();
+		GameObject zilla = Make("BabyZilla", "BabyZilla", new Vector3(-8f, 0f, 0f), typeof(MeshRenderer), typeof(LauncherScript), typeof(BabyZillaScript), typeof(LauncherInputScript));
 		LauncherScript launcher = zilla.GetComponent<LauncherScript>();
 		launcher.m_LaunchableOffset = new Vector3(1f, 0f, 0f);
 		launcher.m_SpawnLaunchable = Host.MakePrefab("Fireball").transform;
 		launcher.m_SpawnLaunchable.tag = "Launchable";
-		foreach (Type t in new[] { typeof(Collider), typeof(Rigidbody), typeof(MeshRenderer), typeof(LaunchableScript) })
+		foreach (Type t in new[] { typeof(Collider), typeof(Rigidbody), typeof(MeshRenderer), typeof(CamTrackScript), typeof(LaunchableScript) })
 			launcher.m_SpawnLaunchable.gameObject.AddComponent(t);
 
 		GameObject points = Host.MakePrefab("Points");
@@ -192,7 +204,7 @@ static class Program
 
 	static GameObject Manager(string name, params Type[] components) { return Make(name, name, Vector3.zero, components); }
 
-	static void MainCamera() { Make("Main Camera", "MainCamera", new Vector3(0f, 0f, -20f), typeof(Camera)); }
+	static GameObject MainCamera() { return Make("Main Camera", "MainCamera", new Vector3(0f, 0f, -20f), typeof(Camera)); }
 
 	// A GUI element at a screen point (0..1); a texture is a blank placeholder.
 	static GameObject Gui(string name, float x, float y, bool texture)

@@ -16,6 +16,7 @@ public class LaunchTests : GameTest
 		go.AddComponent<Collider>();
 		go.AddComponent<Rigidbody>();
 		go.AddComponent<MeshRenderer>();
+		go.AddComponent<CamTrackScript>();
 		go.AddComponent<LaunchableScript>().m_LaunchableType = type;
 		return go.transform;
 	}
@@ -152,20 +153,26 @@ public class LaunchTests : GameTest
 	}
 
 	[Fact]
-	public void CreatureLeavingTheScreenSaysSoUntilTheRoundEnds()
+	public void CameraFollowsAShotOffScreenUntilResetAndTheCreatureSaysSoUntilTheRoundEnds()
 	{
 		Listen("zilla show", "zilla hide");
 		m_Launcher.gameObject.AddComponent<MeshRenderer>();
+		Camera.main.gameObject.AddComponent<CamControlScript>();
+		Physics.gravity = Vector3.zero;
+		m_Platform.rigidbody.isKinematic = true;
 		Frames(1);
-		Camera.main.transform.position = new Vector3(30f, 0f, -20f);
-		Frames(1);
-		Camera.main.transform.position = new Vector3(0f, 0f, -20f);
-		Frames(1);
+		Shoot(new Vector3(13f, 0f, 0f));
+		Seconds(1f);
+		Assert.InRange(Camera.main.transform.position.x, 20f, 100f);
+		Assert.Equal(1, Heard["zilla hide"]);
+		Messenger.Broadcast("camreset");
+		Seconds(5f);
+		Assert.Equal(0f, Camera.main.transform.position.x, 1);
+		Assert.Equal(1, Heard["zilla show"]);
 		Messenger<bool>.Broadcast("roundend", true);
 		Camera.main.transform.position = new Vector3(30f, 0f, -20f);
 		Frames(1);
 		Assert.Equal(1, Heard["zilla hide"]);
-		Assert.Equal(1, Heard["zilla show"]);
 	}
 
 	[Fact]

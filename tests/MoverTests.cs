@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -50,8 +49,7 @@ public class MoverTests : GameTest
 	[Fact]
 	public void SpinnersImpulsesAndTrackersDoTheirPart()
 	{
-		List<GameObject> tracked = new List<GameObject>();
-		Messenger<GameObject>.AddListener("camtracklock", tracked.Add);
+		Transform cam = Levels.MainCamera().gameObject.AddComponent<CamControlScript>().transform;
 		ObjectRotateScript spinner = Make("Spinner", typeof(ObjectRotateScript)).GetComponent<ObjectRotateScript>();
 		spinner.m_RotateRate = new Vector3(0f, 0f, 90f);
 		MatchRotationScript match = Make("Match", typeof(MatchRotationScript)).GetComponent<MatchRotationScript>();
@@ -67,7 +65,9 @@ public class MoverTests : GameTest
 		Assert.Equal(-Vector3.right, match.transform.up);
 		Assert.Equal(new Vector3(10f, 0f, 0f), impulse.rigidbody.velocity);
 		Assert.Equal(1f, impulse.rigidbody.angularVelocity.z, 3);
-		Assert.Equal(new[] { impulse.gameObject }, tracked);
+		Messenger<GameObject>.Broadcast("camtrack", spinner.gameObject);
+		Seconds(0.5f);
+		Assert.InRange(cam.position.x, 8f, 12f);
 	}
 
 	[Fact]
