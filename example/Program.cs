@@ -34,12 +34,12 @@ static class Program
 		Tap("Night 1");
 		Run(1f);
 
-		Shoot(GameObject.FindWithTag("Building"), new Vector3(-4f, 0f, 0f));
+		Shoot(GameObject.FindWithTag("Building"), new Vector3(-10f, 0f, 0f));
 		Run(3f);
 		Console.WriteLine("tap back to the creature");
 		Tap("Back");
 		Run(3f);
-		Shoot(GameObject.FindWithTag("Enemy"), new Vector3(-4f, 1.5f, 0f));
+		Shoot(GameObject.FindWithTag("Enemy"), new Vector3(-10f, -1.5f, 0f));
 		Run(10f);
 
 		LoadManagerScript load = GameObject.FindWithTag("LoadManager").GetComponent<LoadManagerScript>();
@@ -67,8 +67,8 @@ static class Program
 		}
 	}
 
-	// The player's finger: down on the launchable the creature holds, dragged to a world point for a second,
-	// then lifted; then the contact with the target at the launch speed, as the physics engine would report it.
+	// The player's finger: down on the launchable the creature holds, dragged back to a world point for a
+	// second, then lifted, so the shot flies the other way; then the contact with the target at the launch speed, as the physics engine would report it.
 	static void Shoot(GameObject target, Vector3 pointer)
 	{
 		Host.SetMouse(Camera.main.WorldToScreenPoint(GameObject.FindWithTag("BabyZilla").transform.position + Vector3.right));

@@ -122,6 +122,7 @@ public class BreakableScript : MonoBehaviour {
 				if(pointsScript.IsVictim(self, other)){
 					pointsScript.m_Value+=score;
 					point.guiText.text = "+"+pointsScript.m_Value;
+					Messenger<int>.Broadcast("score", score);
 					return true;
 				}
 			}
@@ -313,15 +314,13 @@ public class BreakableScript : MonoBehaviour {
 			
 			int combo = launchable.GetScoreCombo();
 			
-			ScorePoints(roundPoints, combo, transform.InverseTransformPoint(collisionInfo.contacts[0].point), colorFire, weakZone); // how much damage was caused by a collision
+			ScorePoints(roundPoints*combo, combo, transform.InverseTransformPoint(collisionInfo.contacts[0].point), colorFire, weakZone); // how much damage was caused by a collision
 			
 		}
 		else if(collisionInfo.transform.tag == "Boulder"){
 			int roundPoints = 250;
 			if(m_PointsPrefab){
-				// Boulder hits add the whole 250 to the statistic, where every other branch adds
-				// points / 10.
-				CachedPlayerPrefs.SetInt("BTC_Pref_CollDamageValue", CachedPlayerPrefs.GetInt("BTC_Pref_CollDamageValue", 0) + (roundPoints));
+				CachedPlayerPrefs.SetInt("BTC_Pref_CollDamageValue", CachedPlayerPrefs.GetInt("BTC_Pref_CollDamageValue", 0) + (roundPoints/10));
 			}
 			ScorePoints(roundPoints, 1, Vector3.zero, Color.white);
 			

@@ -48,8 +48,8 @@ public class ExplosionDeathScript : MonoBehaviour {
 			{
 				hit.rigidbody.isKinematic=false;
 				hit.rigidbody.WakeUp();
-				// Direction is not normalised, so farther objects get pushed harder.
 				Vector3 explosion_direct = hit.transform.position - transform.position;
+				explosion_direct.Normalize();
 				hit.rigidbody.AddForce(explosion_direct*m_ExplosionForce);
 			}
 			

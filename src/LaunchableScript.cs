@@ -245,7 +245,7 @@ public class LaunchableScript : MonoBehaviour {
 		collider.isTrigger = false;
 		rigidbody.isKinematic = false;
 		
-		Vector3 pullDir = transform.position - m_Launcher.GetLaunchableOffset();
+		Vector3 pullDir = m_Launcher.GetLaunchableOffset() - transform.position;
 		
 		// Speed scales with pull length. A 4-unit pull with thrust 5 gives 20 units/s, aimed from
 		// the pull point back through the launcher.
@@ -413,6 +413,7 @@ public class LaunchableScript : MonoBehaviour {
 					// hack to remove z
 					newDir = Vector3.Reflect(rigidbody.velocity, contactPoint.normal);
 					newDir.z = 0;
+					hasHit = true;
 				}
 				
 				newDir.Normalize();

@@ -61,8 +61,8 @@ public class DamageTests : GameTest
 		Hit(ball, second, 4f, new Vector3(0f, 5f, 0f));
 		Assert.Equal(80f, Health(first));
 		Assert.Equal(60f, Health(second));
-		Assert.Equal(new[] { "+200", "+100 x 2" }, PopUps());
-		Assert.Equal(new[] { 200, 200 }, m_Scores);
+		Assert.Equal(new[] { "+200", "+200 x 2" }, PopUps());
+		Assert.Equal(new[] { 200, 400 }, m_Scores);
 		Assert.Equal(40, CachedPlayerPrefs.GetInt("BTC_Pref_FireBallDamageValue", 0));
 	}
 
@@ -87,7 +87,7 @@ public class DamageTests : GameTest
 		Assert.Equal(78f, Health(building));
 		Hit(ball, building, 6f, new Vector3(0.5f, 0.5f, 0f));
 		Assert.True(building.GetComponent<HealthScript>().IsDead());
-		Assert.Equal(1000, m_Scores.Last());
+		Assert.Equal(3000, m_Scores.Last());
 		Assert.Same(m_Points.GetComponent<GUITextAltFontScript>().m_AltFont, GameObject.FindGameObjectsWithTag("Points").Last().guiText.font);
 	}
 
@@ -99,10 +99,12 @@ public class DamageTests : GameTest
 		Hit(a, b, 6f, Vector3.zero);
 		Hit(a, b, 6f, Vector3.zero);
 		Hit(a, b, 3f, Vector3.zero);
-		Assert.Equal(76f, Health(a));
+		Hit(Tagged("Boulder", Make("Boulder", typeof(Collider))), a, 6f, Vector3.zero);
+		Assert.Equal(70f, Health(a));
 		Assert.Equal(76f, Health(b));
-		Assert.Equal(new[] { "+240" }, PopUps());
-		Assert.Equal(24, CachedPlayerPrefs.GetInt("BTC_Pref_CollDamageValue", 0));
+		Assert.Equal(new[] { "+240", "+250" }, PopUps());
+		Assert.Equal(490, m_Scores.Sum());
+		Assert.Equal(49, CachedPlayerPrefs.GetInt("BTC_Pref_CollDamageValue", 0));
 	}
 
 	[Fact]
@@ -118,7 +120,7 @@ public class DamageTests : GameTest
 		Hit(bomb, ground, 10f, Vector3.zero);
 		Frames(2);
 		Assert.Equal(new[] { 50f, 100f, 0f, 100f }, new[] { Health(building), Health(far), Health(enemy), Health(rock) });
-		Assert.True(building.rigidbody.velocity.x > 0f && !building.rigidbody.isKinematic);
+		Assert.Equal(20f, building.rigidbody.velocity.x, 3);
 		Assert.Equal(150, CachedPlayerPrefs.GetInt("BTC_Pref_ExplosiveDamageValue", 0));
 		Assert.Equal(1, CachedPlayerPrefs.GetInt("BTC_Pref_RoundEnemiesDestroyed", 0));
 		Assert.False(tank.GetComponent<HealthScript>().IsDead());

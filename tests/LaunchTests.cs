@@ -80,7 +80,7 @@ public class LaunchTests : GameTest
 	{
 		RoundManagerScript round = Levels.RoundManager(null);
 		GameObject building = Levels.Building("Building", new Vector3(6f, 0f, 0f), Levels.Points());
-		LaunchableScript ball = Shoot(new Vector3(-4f, 0f, 0f));
+		LaunchableScript ball = Shoot(new Vector3(-10f, 0f, 0f));
 		Hit(ball, building, ball.rigidbody.velocity, -Vector3.right);
 		Assert.InRange(building.GetComponent<HealthScript>().GetHealth(), 80f, 90f);
 		Assert.Equal(1, Heard["launchable loaded"]);
@@ -110,7 +110,7 @@ public class LaunchTests : GameTest
 		Assert.False(ball.rigidbody.isKinematic || ball.collider.isTrigger);
 		Assert.False(m_Launcher.CanLaunch());
 		Frames(2);
-		Assert.True(m_Platform.rigidbody.velocity.y < -1f);
+		Assert.True(m_Platform.rigidbody.velocity.y > 1f);
 		Seconds(1f);
 		Assert.True(m_Launcher.CanLaunch());
 		Assert.NotSame(ball, Load());
@@ -150,6 +150,14 @@ public class LaunchTests : GameTest
 		Hit(ball, gate, Vector3.right, -Vector3.right);
 		Frames(1);
 		Assert.False(ball);
+		Seconds(1f);
+		ball = Shoot(Vector3.zero);
+		ball.m_FullSpeedBounce = true;
+		ball.rigidbody.velocity = new Vector3(10f, -5f, 0f);
+		Physics.gravity = Vector3.zero;
+		Frames(1);
+		Host.Contact(ball.collider, m_Platform.AddComponent<Collider>(), Vector3.zero, Vector3.zero, -Vector3.right, "Enter", new Vector3(0f, 0.6f, -0.8f));
+		Assert.Equal(new Vector3(-10f, -5f, 0f), ball.rigidbody.velocity);
 	}
 
 	[Fact]
@@ -161,8 +169,8 @@ public class LaunchTests : GameTest
 		Physics.gravity = Vector3.zero;
 		m_Platform.rigidbody.isKinematic = true;
 		Frames(1);
-		Shoot(new Vector3(13f, 0f, 0f));
-		Seconds(1f);
+		Shoot(new Vector3(-20f, 0f, 0f));
+		Seconds(2f);
 		Assert.InRange(Camera.main.transform.position.x, 20f, 100f);
 		Assert.Equal(1, Heard["zilla hide"]);
 		Messenger.Broadcast("camreset");

@@ -4,11 +4,11 @@ namespace UnityEngine
 {
 	public class Collision
 	{
-		internal Collision(Collider other, Vector3 relativeVelocity, Vector3 point, Vector3 normal)
+		internal Collision(Collider other, Vector3 relativeVelocity, Vector3 point, Vector3[] normals)
 		{
 			collider = other;
 			this.relativeVelocity = relativeVelocity;
-			contacts = new ContactPoint[] { new ContactPoint { point = point, normal = normal } };
+			contacts = System.Array.ConvertAll(normals, n => new ContactPoint { point = point, normal = n });
 		}
 
 		public Collider collider { get; private set; }

@@ -58,9 +58,10 @@ namespace UnityEngine
 		public static void SetPlatform(RuntimePlatform platform) { Application.s_Platform = platform; }
 		public static void SetScreen(int width, int height) { Screen.s_Width = width; Screen.s_Height = height; }
 
-		// Two colliders touch: each side gets its Collision (normal pointing toward that side), or the
-		// trigger messages where either collider is a trigger. phase is "Enter", "Stay" or "Exit".
-		public static void Contact(Collider a, Collider b, Vector3 relativeVelocity, Vector3 point, Vector3 normal, string phase = "Enter")
+		// Two colliders touch: each side gets its Collision (normal pointing toward that side; more normals
+		// give more contact points), or the trigger messages where either collider is a trigger. phase is
+		// "Enter", "Stay" or "Exit".
+		public static void Contact(Collider a, Collider b, Vector3 relativeVelocity, Vector3 point, Vector3 normal, string phase = "Enter", params Vector3[] moreNormals)
 		{
 			if (!a || !b) return;
 			if (a.isTrigger || b.isTrigger)
@@ -69,8 +70,11 @@ namespace UnityEngine
 				Engine.Send(b.gameObject, "OnTrigger" + phase, a, true, SendMessageOptions.DontRequireReceiver);
 				return;
 			}
-			Engine.Send(a.gameObject, "OnCollision" + phase, new Collision(b, relativeVelocity, point, normal), true, SendMessageOptions.DontRequireReceiver);
-			Engine.Send(b.gameObject, "OnCollision" + phase, new Collision(a, -relativeVelocity, point, -normal), true, SendMessageOptions.DontRequireReceiver);
+			Vector3[] normals = new Vector3[moreNormals.Length + 1];
+			normals[0] = normal;
+			moreNormals.CopyTo(normals, 1);
+			Engine.Send(a.gameObject, "OnCollision" + phase, new Collision(b, relativeVelocity, point, normals), true, SendMessageOptions.DontRequireReceiver);
+			Engine.Send(b.gameObject, "OnCollision" + phase, new Collision(a, -relativeVelocity, point, Array.ConvertAll(normals, n => -n)), true, SendMessageOptions.DontRequireReceiver);
 		}
 
 		public static void PauseApp(bool paused) { Engine.SendToAll("OnApplicationPause", paused, true); }
