@@ -62,9 +62,9 @@ public class ArrowScrollListenScript : MonoBehaviour
 			if( guiTexture )
 				guiTexture.enabled = !hide;
 			if( hide )
-				SendMessage( "OnScrollOffScreen", SendMessageOptions.DontRequireReceiver );
+				BroadcastMessage( "OnScrollOffScreen", SendMessageOptions.DontRequireReceiver );
 			else
-				SendMessage( "OnScrollOnScreen", SendMessageOptions.DontRequireReceiver );
+				BroadcastMessage( "OnScrollOnScreen", SendMessageOptions.DontRequireReceiver );
 			m_Hidden = hide;
 		}
 	}

@@ -121,14 +121,14 @@ public class GUITextFromPlayerPrefScript : MonoBehaviour
 				{
 					// In levels whose name contains BTC_WX, each counted second adds 100; 1.5
 					// seconds adds 150.
-					CachedPlayerPrefs.SetInt(m_AddToPref, CachedPlayerPrefs.GetInt(m_AddToPref, -1) + ((int)((prevCurrent - m_CurrentFloat) * 100f)));
+					CachedPlayerPrefs.SetInt(m_AddToPref, CachedPlayerPrefs.GetInt(m_AddToPref, -1) + ((int)((m_MaxFloat - m_CurrentFloat) * 100f) - (int)((m_MaxFloat - prevCurrent) * 100f)));
 				}
 				else
 				{
 					// Elsewhere each second adds 1000/max² times the multiplier, capped at 10000;
 					// a 10-second time yields 100 in total.
 					float factor = Mathf.Min(10000f, 1000f/(m_MaxFloat*m_MaxFloat) * m_AddToScoreMult);
-					CachedPlayerPrefs.SetInt(m_AddToPref, CachedPlayerPrefs.GetInt(m_AddToPref, -1) + ((int)((prevCurrent - m_CurrentFloat) * factor)));	        
+					CachedPlayerPrefs.SetInt(m_AddToPref, CachedPlayerPrefs.GetInt(m_AddToPref, -1) + ((int)((m_MaxFloat - m_CurrentFloat) * factor) - (int)((m_MaxFloat - prevCurrent) * factor)));	        
 				}
 			}
 		}
@@ -160,7 +160,7 @@ public class GUITextFromPlayerPrefScript : MonoBehaviour
 		int iMaxNum = CachedPlayerPrefs.GetInt(m_PlayerPref, -1);
 		int prevCurrent = m_CurrentInt;
 		// Counts up but never past the saved value.
-		m_CurrentInt = Mathf.Min(m_CurrentInt + (int)m_StepCount, iMaxNum);
+		m_CurrentInt = Mathf.Min(m_CurrentInt + Mathf.Max((int)m_StepCount, 1), iMaxNum);
 		
         if (m_AddToPref != string.Empty)
         {

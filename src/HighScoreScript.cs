@@ -77,6 +77,16 @@ public class HighScoreScript : MonoBehaviour
 	
 	void SetHighScore( int score )
 	{
+		// Hidden on every report; a new best below shows it again.
+		guiText.enabled = false;
+		foreach( Transform child in this.transform )
+		{
+			if( child.guiText )
+				child.guiText.enabled = false;
+			if( child.guiTexture )
+				child.guiTexture.enabled = false;
+		}
+		
 		// Only a higher score is saved, but every reported score is still passed to the online
 		// tables manager.
 		if( score > m_HighScore )
@@ -90,16 +100,6 @@ public class HighScoreScript : MonoBehaviour
 		if( onlineMan )
 		{
 			onlineMan.GetComponent<OnlineTablesManagerScript>().OnHighScoreUpdate( score );
-		}
-
-		// Hidden after every report, even when UpdateHighScoreText has just shown it.
-		guiText.enabled = false;
-		foreach( Transform child in this.transform )
-		{
-			if( child.guiText )
-				child.guiText.enabled = false;
-			if( child.guiTexture )
-				child.guiTexture.enabled = false;
 		}
 	}
 	

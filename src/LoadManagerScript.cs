@@ -492,9 +492,8 @@ public class LoadManagerScript : MonoBehaviour
             m_LoadLevelName = string.Empty;
         }
 
-        // m_FadeRate is applied per frame rather than per second. At 15 the alpha reaches its
-        // target in one frame.
-        m_CurrentFadeAlpha = Mathf.MoveTowards(m_CurrentFadeAlpha, m_DesiredFadeAlpha, m_FadeRate);
+        // m_FadeRate is per second: at 15 a full fade takes a fifteenth of a second.
+        m_CurrentFadeAlpha = Mathf.MoveTowards(m_CurrentFadeAlpha, m_DesiredFadeAlpha, m_FadeRate * Time.deltaTime);
         foreach (GameObject loadTexture in m_LoadTextureList)
         {
             if (loadTexture.guiTexture.enabled)

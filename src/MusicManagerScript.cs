@@ -32,9 +32,7 @@ public class MusicManagerScript : MonoBehaviour
 
     void OnRoundEnd(bool success)
     {
-        // The lookup here has no default, so an unset preference means no music on round end,
-        // while CheckToPlay treats unset as "On".
-        if (PlayerPrefs.GetString("BTC_Pref_Music") == "On")
+        if (PlayerPrefs.GetString("BTC_Pref_Music", "On") == "On")
         {
             audio.Play();
         }

@@ -19,6 +19,17 @@ public class RoundManagerScript : MonoBehaviour
     private bool m_RoundActive = true;
     private bool m_CanSucceed = true;
 
+    void Awake()
+    {
+        // The round's statistics start at zero, before any Start adds to them.
+        CachedPlayerPrefs.SetInt("BTC_Pref_FireBallDamageValue", 0);
+        CachedPlayerPrefs.SetInt("BTC_Pref_CollDamageValue", 0);
+        CachedPlayerPrefs.SetInt("BTC_Pref_ExplosiveDamageValue", 0);
+        CachedPlayerPrefs.SetInt("BTC_Pref_RoundBuildingsDestroyed", 0);
+        CachedPlayerPrefs.SetInt("BTC_Pref_RoundEnemiesDestroyed", 0);
+        PlayerPrefs.SetInt("BTC_Pref_YumsMaxValue", 0);
+    }
+
     // Use this for initialization
     void Start()
     {

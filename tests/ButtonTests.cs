@@ -89,6 +89,7 @@ public class ButtonTests : GameTest
 			go.transform.parent = button.transform;
 		}
 		button.AddComponent<LevelSelectButtonScript>().m_LevelName = "BTC_Night_02";
+		button.AddComponent<ArrowScrollListenScript>();
 		button.transform.GetComponentsInChildren<GUITexture>()[2].gameObject.AddComponent<LevelSelectMedalScript>().m_MedalTexture = new[] { new Texture(), new Texture(), new Texture() };
 		return button;
 	}
@@ -114,6 +115,12 @@ public class ButtonTests : GameTest
 		parts = button.GetComponentsInChildren<GUITexture>();
 		Assert.False(parts[1].enabled);
 		Assert.Same(parts[2].GetComponent<LevelSelectMedalScript>().m_MedalTexture[1], parts[2].texture);
+		Messenger<float>.Broadcast("arrowscrollleft", -1f);
+		Seconds(1f);
+		Assert.False(parts[2].enabled);
+		Messenger<float>.Broadcast("arrowscrollright", 1f);
+		Seconds(1f);
+		Assert.True(parts[2].enabled);
 		Click(button);
 		Seconds(0.3f);
 		Assert.Equal(new[] { "BTC_Night_02" }, loads);

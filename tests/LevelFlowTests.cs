@@ -67,7 +67,7 @@ public class LevelFlowTests : GameTest
 		Messenger<string>.Broadcast("loadlevel", "BTC_Night_02");
 		Frames(1);
 		Assert.True(fade.guiTexture.enabled);
-		Assert.Equal(1f, fade.guiTexture.color.a);
+		Assert.Equal(0.25f, fade.guiTexture.color.a, 3);
 		Seconds(0.3f);
 		Assert.Equal("BTC_Night_02", Application.loadedLevelName);
 		Assert.False(fade.guiTexture.enabled);

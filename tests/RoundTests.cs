@@ -11,7 +11,7 @@ public class RoundTests : GameTest
 	{
 		Scene("BTC_Night_01", () =>
 		{
-			Levels.LoadManager();
+			if (!GameObject.FindWithTag("LoadManager")) Levels.LoadManager();
 			Levels.MainCamera();
 			Levels.RoundManager(Levels.Summary());
 			m_Building = Levels.Building("Building", Vector3.zero, Levels.Points());
@@ -35,6 +35,12 @@ public class RoundTests : GameTest
 		Seconds(5f);
 		Assert.Equal("1000", SummaryText("Total"));
 		Assert.Equal(1000, EncryptedPlayerPrefs.GetInt("BTC_HighScore_Encrypt_BTC_Night_01", 0));
+		Messenger<string>.Broadcast("loadlevel", "Replay");
+		Seconds(0.3f);
+		m_Building.GetComponent<HealthScript>().m_HealthMax = 42f;
+		m_Building.SendMessage("OnTakeDamage", 1000f);
+		Seconds(9f);
+		Assert.Equal("420", SummaryText("Total"));
 	}
 
 	[Fact]

@@ -104,6 +104,8 @@ public class SoundTests : GameTest
 		Assert.True(music.audio.isPlaying);
 		Seconds(2f);
 		Assert.False(music.audio.isPlaying);
+		Messenger<bool>.Broadcast("roundend", true);
+		Assert.True(music.audio.isPlaying);
 		Application.LoadLevelAsync("BTC_Night_01");
 		Frames(1);
 		Assert.Same(night, music.audio.clip);

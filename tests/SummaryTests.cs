@@ -12,11 +12,10 @@ public class SummaryTests : GameTest
 		return counter;
 	}
 
-	// Each frame's share is cut to a whole number, so the totals fall short of 100 and 1000.
 	[Theory]
-	[InlineData("BTC_Night_01", 1, 100)]
-	[InlineData("BTC_WX_Battle1", 900, 1000)]
-	public void TimeCountsDownIntoTheTotal(string level, int least, int most)
+	[InlineData("BTC_Night_01", 100)]
+	[InlineData("BTC_WX_Battle1", 1000)]
+	public void TimeCountsDownIntoTheTotal(string level, int total)
 	{
 		int done = 0;
 		Messenger<int>.AddListener("timecounted", n => done++);
@@ -33,7 +32,7 @@ public class SummaryTests : GameTest
 		Assert.Equal("0:10.00", time.guiText.text);
 		Seconds(3f);
 		Assert.Equal("0:00.00", time.guiText.text);
-		Assert.InRange(CachedPlayerPrefs.GetInt("BTC_Pref_TotalCountDamage", 0), least, most);
+		Assert.Equal(total, CachedPlayerPrefs.GetInt("BTC_Pref_TotalCountDamage", 0));
 		Assert.Equal(1, done);
 	}
 
@@ -109,6 +108,7 @@ public class SummaryTests : GameTest
 		Assert.Equal("Best: 80", best.guiText.text);
 		Assert.True(best.guiText.enabled);
 		Messenger<int>.Broadcast("updatehighscore", 100);
+		Assert.True(best.guiText.enabled);
 		Messenger<int>.Broadcast("updatehighscore", 90);
 		Assert.Equal(100, EncryptedPlayerPrefs.GetInt("BTC_HighScore_Encrypt_BTC_Night_01", 0));
 		Assert.Equal("Best: 100", best.guiText.text);

@@ -32,6 +32,13 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
 
+		// The object, then its children.
+		public void BroadcastMessage(string methodName, SendMessageOptions options)
+		{
+			Engine.Send(m_GameObject, methodName, null, false, options);
+			foreach (Transform child in transform) child.BroadcastMessage(methodName, options);
+		}
+
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
 		{
 			for (Transform t = transform; t; t = t.parent)
