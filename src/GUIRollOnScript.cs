@@ -9,9 +9,8 @@ public class GUIRollOnScript : MonoBehaviour
 	void Start()
 	{
 		m_DefaultPosition = transform.position;
-		// m_StartOffset is used as an absolute position, and the element then eases back to where
-		// it was placed.
-		transform.position = m_StartOffset;
+		// The element starts m_StartOffset away from where it was placed, then eases back there.
+		transform.position = m_DefaultPosition + m_StartOffset;
 	}
 
     void OnGUI()

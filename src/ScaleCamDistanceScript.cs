@@ -48,8 +48,8 @@ public class ScaleCamDistanceScript : MonoBehaviour {
 		
 		transform.localScale = newScale;
 		
-		// The children are shrunk by ratio to cancel the parent's scale. This relies on the child
-		// count staying the same as it was in Start.
+		// The children are shrunk by how much the parent grew, to cancel the parent's scale. This
+		// relies on the child count staying the same as it was in Start.
 		if (m_SkipChildren)
 		{
 			int i = 0;
@@ -57,9 +57,7 @@ public class ScaleCamDistanceScript : MonoBehaviour {
 			{
 				if (i < childLocalScale.Length)
 				{
-					// This divides by ratio even when the default scale was kept, so children
-					// shrink whenever ratio exceeds 1.
-					child.localScale = new Vector3(childLocalScale[i].x / ratio, childLocalScale[i].y / ratio, childLocalScale[i].z);
+					child.localScale = new Vector3(childLocalScale[i].x * m_DefaultScale.x / newScale.x, childLocalScale[i].y * m_DefaultScale.y / newScale.y, childLocalScale[i].z);
 				}
 				++i;
 			}

@@ -23,9 +23,8 @@ public class TextShadowScript : MonoBehaviour
 			
 			textCopy.transform.localPosition = Vector3.zero;
 			Vector3 localPos = Vector3.zero;
-			// z is this object's local z minus 0.5, placing the copy at a different depth than the
-			// text.
-			localPos.z = this.transform.localPosition.z - 0.5f;
+			// Just behind the text, which draws over it.
+			localPos.z = -0.5f;
 			textCopy.transform.localPosition = localPos;
 			
 			return textCopy;

@@ -51,7 +51,7 @@ public class GuiEffectTests : GameTest
 		rollOnOff.m_MoveRate = 2f;
 		rollOnOff.m_LerpMovement = false;
 		Frames(1);
-		Assert.True(rollOn.transform.position.x < -0.7f);
+		Assert.Equal(-1f / 3f, rollOn.transform.position.x, 3);
 		Seconds(1f);
 		Assert.Equal(2f, button.transform.position.x);
 		Listen("unpausegame");
@@ -94,7 +94,7 @@ public class GuiEffectTests : GameTest
 	[Fact]
 	public void ShadowsFollowTheirText()
 	{
-		TextShadowScript one = Gui<TextShadowScript>(Vector3.zero, typeof(GUIText));
+		TextShadowScript one = Gui<TextShadowScript>(new Vector3(0f, 0f, 5f), typeof(GUIText));
 		TextShadowScript four = Gui<TextShadowScript>(Vector3.zero, typeof(GUIText));
 		four.m_NumShadows = 2;
 		Frames(2);
@@ -105,6 +105,7 @@ public class GuiEffectTests : GameTest
 		Assert.Equal("Burn", shadow.text);
 		Assert.Equal(new Color(0f, 0f, 0f, 0.5f).ToString(), shadow.material.color.ToString());
 		Assert.Equal(2.5f, shadow.pixelOffset.x);
+		Assert.Equal(4.5f, shadow.transform.position.z);
 		Assert.Equal(4, four.transform.childCount);
 		one.enabled = false;
 		Frames(1);
@@ -168,11 +169,12 @@ public class GuiEffectTests : GameTest
 		icon.transform.parent = mesh.transform.parent = marker.transform;
 		ScaleCamDistanceScript scale = Make("Far", new Vector3(0f, 0f, 80f), typeof(ScaleCamDistanceScript)).GetComponent<ScaleCamDistanceScript>();
 		Make("Label").transform.parent = scale.transform;
+		scale.transform.localScale = new Vector3(2f, 2f, 1f);
 		Frames(1);
 		Assert.Equal(new Vector3(0.5f, 0.5f, 0f), icon.transform.position);
 		Assert.False(mesh.renderer.enabled);
 		float perUnit = 960f / (2f * 100f * Mathf.Sin(Mathf.PI / 6f) / Mathf.Sqrt(0.75f) * 1.5f);
 		Assert.Equal(20f / perUnit, scale.transform.localScale.x, 3);
-		Assert.Equal(perUnit / 20f, scale.transform.GetComponentsInChildren<Transform>()[1].localScale.x, 3);
+		Assert.Equal(2f * perUnit / 20f, scale.transform.GetComponentsInChildren<Transform>()[1].localScale.x, 3);
 	}
 }
