@@ -68,7 +68,8 @@ static class Program
 	}
 
 	// The player's finger: down on the launchable the creature holds, dragged back to a world point for a
-	// second, then lifted, so the shot flies the other way; then the contact with the target at the launch speed, as the physics engine would report it.
+	// second, then lifted, so the shot flies the other way; then the contact with the target at the launch
+	// speed, as the physics engine would report it.
 	static void Shoot(GameObject target, Vector3 pointer)
 	{
 		Host.SetMouse(Camera.main.WorldToScreenPoint(GameObject.FindWithTag("BabyZilla").transform.position + Vector3.right));
