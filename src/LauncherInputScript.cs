@@ -15,10 +15,22 @@ public class LauncherInputScript : MonoBehaviour
 	private ThrowableScript m_Throwable;
 	private bool m_WasInThrowMode;
 
+	private bool m_RoundEnded;
+
 	void Start()
 	{
 		m_Launcher = GetComponent<LauncherScript>();
 		m_BabyZilla = GetComponent<BabyZillaScript>();
+		Messenger<bool>.AddListener("roundend", OnRoundEnd);
+	}
+
+	void OnDisable()
+	{ Messenger<bool>.RemoveListener("roundend", OnRoundEnd); }
+
+	// Play is over: no more loads, pulls, launches or throws.
+	void OnRoundEnd(bool success)
+	{
+		m_RoundEnded = true;
 	}
 
 	// Where the pointer's ray crosses the plane at the given z.
@@ -30,6 +42,11 @@ public class LauncherInputScript : MonoBehaviour
 
 	void Update()
 	{
+		if (m_RoundEnded)
+		{
+			return;
+		}
+
 		if (!m_Launchable && m_Launcher.CanLaunch())
 		{
 			// None comes back while the launcher is paused.

@@ -161,7 +161,7 @@ public class LaunchTests : GameTest
 	}
 
 	[Fact]
-	public void CameraFollowsAShotOffScreenUntilResetAndTheCreatureSaysSoUntilTheRoundEnds()
+	public void CameraFollowsAShotOffScreenUntilResetAndTheCreatureSaysSoAndTakesInputUntilTheRoundEnds()
 	{
 		Listen("zilla show", "zilla hide");
 		m_Launcher.gameObject.AddComponent<MeshRenderer>();
@@ -181,6 +181,12 @@ public class LaunchTests : GameTest
 		Camera.main.transform.position = new Vector3(30f, 0f, -20f);
 		Frames(1);
 		Assert.Equal(1, Heard["zilla hide"]);
+		int loaded = Heard["launchable loaded"];
+		Seconds(1f);
+		Shoot(Vector3.zero);
+		Assert.Equal(loaded, Heard["launchable loaded"]);
+		Assert.Single(m_Pulled);
+		Assert.Single(m_Launched);
 	}
 
 	[Fact]
