@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class BucksTotalScript : MonoBehaviour
 {
-    void Start()
+    void OnEnable()
     {
         UpdateText();
 		transform.localScale = Vector3.one;

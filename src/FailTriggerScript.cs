@@ -25,7 +25,7 @@ public class FailTriggerScript : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider coll)
 	{
-		if(!m_Failed && m_FailTag == coll.transform.tag)
+		if(!m_Failed && m_FailTag == coll.transform.tag && !IsInvoking("OnFailed"))
 		{
 			// Failure waits m_FailWaitTime; a successful round end during the wait cancels it.
 			Invoke ("OnFailed", m_FailWaitTime);

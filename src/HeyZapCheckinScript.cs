@@ -14,7 +14,8 @@ public class HeyZapCheckinScript : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Posts a Heyzap check-in with the score outside menus and a generic message inside them.
+	/// Posts a Heyzap check-in with the score outside menus and a generic message inside them or
+	/// without a load manager.
 	/// </summary>
 	void OnButtonClick()
 	{
@@ -63,10 +64,10 @@ public class HeyZapCheckinScript : MonoBehaviour
 							checkinText += " Space Stage!";
 						}
 					}
+					HeyzapLib.checkin( checkinText );
+					levelSelect = true;
 				}
 			}
-			HeyzapLib.checkin( checkinText );
-			levelSelect = true;
 		}
 		if( !levelSelect )
 			HeyzapLib.checkin( "I just checked into Burn The City! Come check it out!" );

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Linq;
 
 public class Projectile : MonoBehaviour {
 	private GameObject m_Target = null;
@@ -33,7 +34,7 @@ public class Projectile : MonoBehaviour {
 	/// </summary>
 	void OnDisable()
 	{
-		foreach(Transform child_obj in transform)
+		foreach(Transform child_obj in transform.Cast<Transform>().ToArray())
 		{
 			child_obj.parent = null;
 			if(child_obj.particleEmitter)

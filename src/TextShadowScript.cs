@@ -33,8 +33,7 @@ public class TextShadowScript : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Shadows are destroyed with each disable. If re-enabled, the list keeps destroyed entries,
-	/// which Update skips.
+	/// Shadows are destroyed with each disable and made again with each enable.
 	/// </summary>
 	void OnDisable()
 	{
@@ -46,7 +45,7 @@ public class TextShadowScript : MonoBehaviour
 		}
 	}
 	
-	void Start()
+	void OnEnable()
 	{
 		m_ShadowText = new List<GameObject>();
 		

@@ -189,6 +189,8 @@ public class ButtonTests : GameTest
 	{
 		SkipScene(300, 0);
 		Assert.Equal("X 300", m_Bucks.guiText.text);
+		m_Bucks.SetActive(false);
+		m_Bucks.SetActive(true);
 		Click(m_Skip);
 		Click(GameObject.Find("Cancel"));
 		Assert.Null(GameObject.FindWithTag("SkipLevelDialog"));

@@ -1,5 +1,5 @@
-// Stand-in for Unity 4's UnityEngine.Behaviour (the engine can't be had here): enabled, with OnDisable
-// sent when a script is switched off.
+// Stand-in for Unity 4's UnityEngine.Behaviour (the engine can't be had here): enabled, with OnEnable
+// and OnDisable sent when a script is switched on or off.
 namespace UnityEngine
 {
 	public class Behaviour : Component
@@ -13,8 +13,8 @@ namespace UnityEngine
 			{
 				if (m_Enabled == value) return;
 				m_Enabled = value;
-				if (!value && m_Awoken && !m_Destroyed && gameObject.activeInHierarchy)
-					Engine.Call((MonoBehaviour)this, "OnDisable", null, false);
+				if (m_Awoken && !m_Destroyed && gameObject.activeInHierarchy)
+					Engine.Call((MonoBehaviour)this, value ? "OnEnable" : "OnDisable", null, false);
 			}
 		}
 	}

@@ -111,6 +111,7 @@ namespace UnityEngine
 				if (mb.m_Awoken) continue;
 				mb.m_Awoken = true;
 				Call(mb, "Awake", null, false);
+				if (mb.m_Enabled) Call(mb, "OnEnable", null, false);
 			}
 			foreach (Transform child in go.transform) Awaken(child.gameObject);
 		}
@@ -144,12 +145,13 @@ namespace UnityEngine
 					if (mb.m_Started && mb.m_Enabled && go.activeInHierarchy) Call(mb, name, null, false);
 		}
 
-		internal static void SendDisable(GameObject go)
+		// OnEnable or OnDisable to the awoken, enabled scripts of an active object and its active children.
+		internal static void SendActive(GameObject go, bool active)
 		{
 			if (!go.activeInHierarchy) return;
 			foreach (MonoBehaviour mb in Scripts(go))
-				if (mb.m_Awoken && mb.m_Enabled) Call(mb, "OnDisable", null, false);
-			foreach (Transform child in go.transform) SendDisable(child.gameObject);
+				if (mb.m_Awoken && mb.m_Enabled) Call(mb, active ? "OnEnable" : "OnDisable", null, false);
+			foreach (Transform child in go.transform) SendActive(child.gameObject, active);
 		}
 
 		// Unity's serializer never leaves a script's public string, array or [Serializable] field null.
@@ -272,7 +274,7 @@ namespace UnityEngine
 				if (c != null) c.gameObject.m_Components.Remove(c);
 				return;
 			}
-			SendDisable(go);
+			SendActive(go, false);
 			List<GameObject> all = new List<GameObject>();
 			CollectTree(go, all);
 			foreach (GameObject g in all)
@@ -297,6 +299,11 @@ namespace UnityEngine
 		internal static void AddInvoke(MonoBehaviour target, string method, float time, float rate)
 		{
 			s_Invokes.Add(new Invocation { m_Target = target, m_Method = method, m_Due = Time.s_Time + time, m_Rate = rate });
+		}
+
+		internal static bool IsInvoking(MonoBehaviour target, string method)
+		{
+			return s_Invokes.Exists(i => ReferenceEquals(i.m_Target, target) && i.m_Method == method);
 		}
 
 		internal static void CancelInvoke(MonoBehaviour target, string method)

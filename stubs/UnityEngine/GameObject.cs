@@ -54,8 +54,9 @@ namespace UnityEngine
 		public void SetActive(bool value)
 		{
 			if (m_ActiveSelf == value) return;
-			if (!value && activeInHierarchy) Engine.SendDisable(this);
+			if (!value) Engine.SendActive(this, false);
 			m_ActiveSelf = value;
+			if (value) Engine.SendActive(this, true);
 			if (value) Engine.AwakeIfRunning(this);
 		}
 
