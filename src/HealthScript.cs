@@ -61,7 +61,7 @@ public class HealthScript : MonoBehaviour {
 			// Launched objects scale damage by their multiplier and score combo; a weak-zone hit
 			// deals full maximum health.
 			damage *= launcher.m_DamageMult;
-			damage *= (float)launcher.GetScoreCombo();
+			damage *= launcher.GetScoreCombo();
 			BreakableScript break_component = GetComponent<BreakableScript>();
 			if(break_component && break_component.InWeakZone (collisionInfo.contacts[0].point))
 			{
@@ -106,7 +106,6 @@ public class HealthScript : MonoBehaviour {
 	void OnTakeDamageExplosion(float damage)
 	{
 		if(m_Invincible) return;
-		float good_damage = damage;
 				
 		ExplosionDeathScript explode_death = transform.GetComponent<ExplosionDeathScript>();
 		if(explode_death)
@@ -114,19 +113,19 @@ public class HealthScript : MonoBehaviour {
 			// Objects that explode on death go invincible and die 0.75 s later with health forced
 			// to zero, whatever the damage.
 			m_Invincible = true;
-			m_DelayExplodingDeathDamage = good_damage;
+			m_DelayExplodingDeathDamage = damage;
 			Invoke ("DelayExplodingDeath", 0.75f);
 		}
 		else
 		{
-			TakeDamage(good_damage);
+			TakeDamage(damage);
 			
-			gameObject.SendMessage("OnExplosionDamageCaused", good_damage, SendMessageOptions.DontRequireReceiver);
+			gameObject.SendMessage("OnExplosionDamageCaused", damage, SendMessageOptions.DontRequireReceiver);
 			
 			if(m_Health <= 0 && !m_IsDead)
 			{
 				m_IsDead = true;
-				gameObject.SendMessage("OnDied", good_damage, SendMessageOptions.DontRequireReceiver);
+				gameObject.SendMessage("OnDied", damage, SendMessageOptions.DontRequireReceiver);
 				Destroy(gameObject, m_DieTime);
 			}
 		}

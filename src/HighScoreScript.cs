@@ -21,7 +21,7 @@ public class HighScoreScript : MonoBehaviour
 		}
 		
 		// Check if there is a high score for this level.
-		m_HighScore = (int)EncryptedPlayerPrefs.GetInt( "BTC_HighScore_Encrypt_" + Application.loadedLevelName, 0 );
+		m_HighScore = EncryptedPlayerPrefs.GetInt( "BTC_HighScore_Encrypt_" + Application.loadedLevelName, 0 );
 		
 		UpdateHighScoreText();
 		

@@ -17,7 +17,7 @@ public class MeshToGUIScript : MonoBehaviour {
 		{
 			if (child.guiTexture)
 			{
-				Vector2 screenPos = (Vector2)Camera.main.WorldToScreenPoint(transform.position);
+				Vector2 screenPos = Camera.main.WorldToScreenPoint(transform.position);
 				child.guiTexture.transform.position = new Vector2(screenPos.x / Screen.width, screenPos.y / Screen.height);
 			}
 	

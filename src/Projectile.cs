@@ -84,13 +84,12 @@ public class Projectile : MonoBehaviour {
 	
 	void Explode(Vector3 impactNormal)
 	{
-		Vector3 dir_to_target=transform.position;
 		if(m_ImpactSpawnList.Length > 0)
 		{
 			foreach(Transform spawnTP in m_ImpactSpawnList)
 			{
 				Quaternion normalRotation = Quaternion.LookRotation(impactNormal);
-        		Instantiate(spawnTP, dir_to_target, normalRotation);
+        		Instantiate(spawnTP, transform.position, normalRotation);
 			}
 		}
 		Destroy(gameObject);
