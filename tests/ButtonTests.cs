@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Buttons and menus (job 7).
+// Buttons and menus.
 public class ButtonTests : GameTest
 {
 	static readonly Vector3 Centre = new Vector3(0.5f, 0.5f, 0f);

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The creature and hints (job 12): BabyZillaAnimScript with BabyZillaLoadScript, CharacterSelectAnimScript, TutorialScript.
+// The creature and hints: BabyZillaAnimScript with BabyZillaLoadScript, CharacterSelectAnimScript, TutorialScript.
 public class CreatureTests : GameTest
 {
 	static void Sprite(string character)

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Damage and destruction (job 3): HealthScript, BreakableScript and their neighbours.
+// Damage and destruction: HealthScript, BreakableScript and their neighbours.
 public class DamageTests : GameTest
 {
 	Transform m_Points;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// GUI effects (job 11).
+// GUI effects.
 public class GuiEffectTests : GameTest
 {
 	public GuiEffectTests()

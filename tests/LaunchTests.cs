@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Launching (job 2): LauncherInputScript, LauncherScript, LaunchableScript, ThoughtBubbleScript, YumScript, BabyZillaScript.
+// Launching: LauncherInputScript, LauncherScript, LaunchableScript, ThoughtBubbleScript, YumScript, BabyZillaScript.
 public class LaunchTests : GameTest
 {
 	LauncherScript m_Launcher;

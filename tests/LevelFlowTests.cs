@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Level flow and progression (job 1): LoadManagerScript, OverrideVisualsScript, MeshMatSwapScript.
+// Level flow and progression: LoadManagerScript, OverrideVisualsScript, MeshMatSwapScript.
 public class LevelFlowTests : GameTest
 {
 	LoadManagerScript m_Load;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// World movers and weapons (job 13).
+// World movers and weapons.
 public class MoverTests : GameTest
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Performance (job 14): PerformanceManagerScript, PerformanceLimitScript, PerfAdjustParticleScript.
+// Performance: PerformanceManagerScript, PerformanceLimitScript, PerfAdjustParticleScript.
 public class PerformanceTests : GameTest
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Round flow and the round summary (jobs 5 and 6).
+// Round flow and the round summary.
 public class RoundTests : GameTest
 {
 	GameObject m_Building;

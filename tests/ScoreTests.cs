@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Score display (job 4): ScoreScript, GUITextToWorldScript, TextColorScript, GUITextAltFontScript.
+// Score display: ScoreScript, GUITextToWorldScript, TextColorScript, GUITextAltFontScript.
 public class ScoreTests : GameTest
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Social and links (job 9): leaderboards, check-ins, online tables, more-games pages and store links.
+// Social and links: leaderboards, check-ins, online tables, more-games pages and store links.
 public class SocialTests : GameTest
 {
 	GameObject LevelWith(string level, params System.Type[] button)

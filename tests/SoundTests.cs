@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Sound and music (job 10).
+// Sound and music.
 public class SoundTests : GameTest
 {
 	[Fact]

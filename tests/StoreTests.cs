@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The store (job 8): buy buttons through StoreManagerScript to the billing stand-in.
+// The store: buy buttons through StoreManagerScript to the billing stand-in.
 public class StoreTests : GameTest
 {
 	GameObject m_Bucks, m_Unlock, m_Waiting;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The round summary and the high score (job 6).
+// The round summary and the high score.
 public class SummaryTests : GameTest
 {
 	static GUITextFromPlayerPrefScript Counter(string pref)
